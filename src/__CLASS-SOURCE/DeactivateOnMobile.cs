@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DeactivateOnMobile : MonoBehaviour {
+
+    void Start()
+    {
+        bool isMobile = PersistentScript.MobilePlatform;
+        if (isMobile)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyWarner : MonoBehaviour {
+
+    void OnDestroy()
+    {
+        Debug.Log("destroy");
+    }
+}
