@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class FunctionCalls : MonoBehaviour {
+	public static bool TouchEventsBlocked;
+
+	public GameObject FindBackgroundObject () {
+		return GameObject.Find ("Background");
+	}
+
+	public BackgroundClassInteractive FindBackgroundClassInteractive () {
+		GameObject background = FindBackgroundObject ();
+		return background ? background.GetComponent<BackgroundClassInteractive> () : null;
+	}
+
+	public GameObject FindProtagonist () {
+		return GameObject.Find ("Nelly");
+	}
+
+	public GameObject GameObjectFind (string name) {
+		return GameObject.Find (name);
+	}
+
+	public void BlockTouchEvents () {
+		TouchEventsBlocked = true;
+	}
+
+	public void UnblockTouchEvents () {
+		TouchEventsBlocked = false;
+	}
+
+	// Nelly stops where she is and the queued steps are dropped (the queue skips destroyed steps)
+	public void ClearPathAndAnimations () {
+		GameObject nelly = FindProtagonist ();
+		if (nelly) {
+			nelly.GetComponent<MoveObject> ().Stop ();
+		}
+		foreach (AnimationStep step in GetComponents<AnimationStep> ()) {
+			if (!(step is MoveObject)) {
+				DestroyImmediate (step);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class SequenceFunctions {
+	public static void QuitApp () {
+		PersistentScript.SaveCurrentSettingsStatic ();
+		Application.Quit ();
+	}
+}
