@@ -7,6 +7,7 @@ public class EffectsPlayer : MonoBehaviour {
 
 	void Awake () {
 		me = this;
+		language = PersistentScript.GetStaticAudioLanguage ();
 	}
 
 	// stops the voice line that is playing
