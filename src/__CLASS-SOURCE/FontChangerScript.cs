@@ -52,6 +52,7 @@ public class FontChangerScript : MonoBehaviour
         if (tt && regularFont && useReplacementFont == 0 && !regularFont.name.Contains("ysl") && tt.font.name.Contains("ysl"))
         {
             tt.font = regularFont;
+            tt.fontSize = (int)regularFontSize;
         }
         else if (tt && useReplacementFont > 0)
         {
