@@ -28,7 +28,8 @@ public class FunctionCalls : MonoBehaviour {
 		TouchEventsBlocked = false;
 	}
 
-	// Nelly stops where she is and the queued steps are dropped (the queue skips destroyed steps)
+	// Nelly stops where she is and the queued steps are dropped: they are destroyed and a fresh queue
+	// takes over, so that no wait of a dropped step holds up the steps queued next
 	public void ClearPathAndAnimations () {
 		GameObject nelly = FindProtagonist ();
 		if (nelly) {
@@ -39,5 +40,7 @@ public class FunctionCalls : MonoBehaviour {
 				DestroyImmediate (step);
 			}
 		}
+		DestroyImmediate (GetComponent<GeneralGameQueue> ());
+		gameObject.AddComponent<GeneralGameQueue> ();
 	}
 }
