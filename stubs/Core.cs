@@ -28,10 +28,8 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get { return EngineHost.inFixedStep ? EngineHost.FixedStep * timeScale : frameDelta; } }
-		public static float fixedDeltaTime { get { return EngineHost.FixedStep; } }
 		public static float timeSinceLevelLoad { get { return (float)(now - levelLoadTime); } }
 		public static float realtimeSinceStartup { get { return (float)realtime; } }
-		public static int frameCount { get { return EngineHost.frameCount; } }
 		internal static void Advance(float dt)
 		{
 			frameDelta = dt * timeScale;
@@ -42,7 +40,7 @@ namespace UnityEngine
 		internal static void Reset() { now = levelLoadTime = realtime = 0; frameDelta = 0f; timeScale = 1f; }
 	}
 
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Spanish = 34, Unknown = 42 }
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
@@ -108,7 +106,7 @@ namespace UnityEngine
 		internal static void Reset() { level = 0; }
 	}
 
-	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, JoystickButton0 = 330, JoystickButton1 = 331 }
+	public enum KeyCode { None = 0, Escape = 27, Mouse0 = 323, JoystickButton0 = 330 }
 
 	public static class Input
 	{
@@ -184,7 +182,6 @@ namespace UnityEngine
 			Prefs[key] = JsonDocument.Parse(value.ToString("0.0#######", CultureInfo.InvariantCulture)).RootElement.Clone();
 		}
 		public static void SetString(string key, string value) { Prefs[key] = JsonSerializer.SerializeToElement(value); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void Save()
 		{

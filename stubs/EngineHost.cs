@@ -296,7 +296,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { target = target, method = method, due = Time.now + seconds });
 		}
-		internal static void CancelInvokes(MonoBehaviour target) { invokes.RemoveAll(i => i.target == target); }
 
 		static void RunInvokes()
 		{

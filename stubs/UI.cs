@@ -101,13 +101,13 @@ namespace UnityEngine.UI
 
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+		public Color normalColor, highlightedColor, pressedColor;
 	}
 
 	public class Selectable : UIBehaviour
 	{
 		public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f),
-			pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
+			pressedColor = new Color(0.78f, 0.78f, 0.78f) };
 		public bool interactable = true;
 		// whether the pointer is over it, as the pointer events tell
 		public bool isPointerInside { get; private set; }
