@@ -285,7 +285,7 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray()) Disable(c);
 			foreach (Component c in go.components.ToArray()) if (c.awoken) Call(c, "OnDestroy");
 			foreach (Transform child in go.transform) DestroyNow(child.gameObject);
-			go.transform.SetParent(null, true);
+			if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 			foreach (Component c in go.components) c.destroyed = true;
 			go.destroyed = true;
 			objects.Remove(go);
