@@ -77,7 +77,6 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= FixedStep;
 				inFixedStep = true;
-				RunStarts();
 				ForEachLive(c => c.started, c => Call(c, "FixedUpdate"));
 				ForEachLive(c => c is IPhysicsBody, c => ((IPhysicsBody)c).Step(FixedStep));
 				inFixedStep = false;
@@ -174,7 +173,7 @@ namespace UnityEngine
 				if (active) ComponentAdded(c);
 				else Disable(c);
 			}
-			if (!active) routines.RemoveAll(r => r.owner.go == go);
+			if (!active) StopCoroutines(r => r.owner.go == go);
 			foreach (Transform child in go.transform)
 				if (child.gameObject.activeSelf) ActivationChanged(child.gameObject, active);
 		}
@@ -220,14 +219,14 @@ namespace UnityEngine
 			foreach (Component c in AllComponents()) if (Live(c) && which(c)) act(c);
 		}
 
-		static void SendToAll(string message, object arg)
+		static void SendToAll(string message, params object[] args)
 		{
-			foreach (Component c in AllComponents()) if (c.awoken && !c.destroyed) Call(c, message, arg);
+			foreach (Component c in AllComponents()) if (c.awoken && !c.destroyed) Call(c, message, args);
 		}
 
 		internal static void Quit()
 		{
-			foreach (Component c in AllComponents()) if (c.awoken && !c.destroyed) Call(c, "OnApplicationQuit");
+			SendToAll("OnApplicationQuit");
 			QuitRequested = true;
 		}
 
@@ -322,10 +321,11 @@ namespace UnityEngine
 			return r.handle;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
+		internal static void StopCoroutines(MonoBehaviour owner) { StopCoroutines(r => r.owner == owner); }
+
+		static void StopCoroutines(Predicate<Routine> which)
 		{
-			foreach (Routine r in routines) if (r.owner == owner) r.handle.done = true;
-			routines.RemoveAll(r => r.owner == owner);
+			foreach (Routine r in routines.FindAll(which)) Finish(r);
 		}
 
 		static void RunCoroutines()
