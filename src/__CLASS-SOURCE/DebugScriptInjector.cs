@@ -36,7 +36,7 @@ public class DebugScriptInjector : MonoBehaviour {
             {
                 int tempIndex = initialSceneIndex;
                 initialSceneIndex = -1;
-                NCPlayerPrefs.SetInt("levelToLoad", tempIndex);
+                NCPlayerPrefs.SetInt("currentLevel", tempIndex);
                 Application.LoadLevel("00 LoadingScene");
             }
         }

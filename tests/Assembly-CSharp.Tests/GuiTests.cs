@@ -300,17 +300,19 @@ namespace GameTests
 		[Fact]
 		public void TheDebugInjectorShowsItsTestOverlayOrStoresTheLevelAndLoadsTheLoadingScene()
 		{
-			StartGame();
+			BootToIntro();
 			NCGUIOverlay overlay = Resources.Load<GameObject>("TestOverlay").AddComponent<NCGUIOverlay>();
 			DebugScriptInjector tester = Add<DebugScriptInjector>("GUITester");
 			tester.GUITestMode = true;
 			tester.OverlayTestTarget = overlay;
 			EngineHost.Frame(1f / 60f);
 			Assert.NotNull(GameObject.Find("TestOverlay"));
+			NCPlayerPrefs.SetInt("currentLevel", 7);
 			Add<DebugScriptInjector>("Injector").initialSceneIndex = 5;
 			EngineHost.Run(2f / 60f);
-			Assert.Equal(5, NCPlayerPrefs.GetInt("levelToLoad", 0));
 			Assert.Equal("00 LoadingScene", SceneManager.GetActiveScene().name);
+			EngineHost.Run(1.1f);
+			Assert.Equal(5, PersistentScript.GetLoadedLevel());
 		}
 
 		[Fact]

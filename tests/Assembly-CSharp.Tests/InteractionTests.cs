@@ -120,6 +120,10 @@ namespace GameTests
 			EngineHost.Run(0.5f);
 			Assert.Equal(FileLoader.GetLineContent(4312), Speech);
 			Assert.False(BackgroundEventsClass.AnythingIsBlocked());
+			Assert.Equal(1.86f, Nelly.position.x);
+			catcher.Touched(Hit(5f, -4.5f, 21.8f), Click());
+			EngineHost.Run(2f / 60f);
+			Assert.False(BackgroundEventsClass.AnythingIsBlocked());
 		}
 
 		[Fact]
@@ -185,11 +189,14 @@ namespace GameTests
 		public void GraphicsQualityAndPowerSaverSetLevelFrameRateAndTheBackgroundsEffects()
 		{
 			PersistentScript settings = StartGame();
+			BackgroundClassInteractive background = null;
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => {
+				background = GameObject.Find("Background").GetComponent<BackgroundClassInteractive>();
+				background.vignette = GameObject.Find("Main Camera").AddComponent<Behaviour>();
+				background.bloom = GameObject.Find("Main Camera").AddComponent<Behaviour>();
+			};
 			LoadScene(3);
-			BackgroundClassInteractive background = GameObject.Find("Background").GetComponent<BackgroundClassInteractive>();
-			GameObject camera = GameObject.Find("Main Camera");
-			background.vignette = camera.AddComponent<Behaviour>();
-			background.bloom = camera.AddComponent<Behaviour>();
+			Assert.False(background.vignette.enabled || background.bloom.enabled);
 			SettingsScript menu = Add<SettingsScript>("SettingsMenu");
 			void Check(int quality, int fps, bool effects)
 			{
@@ -235,6 +242,7 @@ namespace GameTests
 			Assert.Equal(0, PersistentScript.GetLoadedLevel());
 			EngineHost.Run(0.2f);
 			Assert.Equal(5, PersistentScript.GetLoadedLevel());
+			Assert.Same(settings.unpaused, settings.Mastermixer.currentSnapshot);
 
 			PlayerPrefs.DeleteKey("currentLevel");
 			LoadScene(0);

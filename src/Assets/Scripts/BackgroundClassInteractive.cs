@@ -4,6 +4,13 @@ using UnityEngine;
 public class BackgroundClassInteractive : ObjectInteractive {
 	public Behaviour vignette, bloom;
 
+	// a level starts: its effects as the quality chose them, and the level-change mix ends
+	protected override void Start () {
+		base.Start ();
+		SetEffects ();
+		theAppInfos.EndLevelChangeSound ();
+	}
+
 	public override void Interact (RaycastHit hit, PositionAndNameEventArgs args) {
 		MoveNellyToPosition (hit.point, true);
 		QueueUnblockTouchEvent ();

@@ -79,10 +79,14 @@ public class MoveObject : AnimationStep {
 	void Update () {
 		if (moving) {
 			elapsed += Time.deltaTime;
-			float t = moveTime > 0f ? Mathf.Clamp01 (elapsed / moveTime) : 1f;
-			transform.position = Vector3.Lerp (fromPosition, targetPosition, t);
-			transform.localScale = Vector3.Lerp (fromSize, targetSize, t);
-			moving = t < 1f;
+			if (elapsed < moveTime) {
+				transform.position = Vector3.Lerp (fromPosition, targetPosition, elapsed / moveTime);
+				transform.localScale = Vector3.Lerp (fromSize, targetSize, elapsed / moveTime);
+			} else {
+				transform.position = targetPosition;
+				transform.localScale = targetSize;
+				moving = false;
+			}
 		}
 	}
 }
