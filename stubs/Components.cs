@@ -23,19 +23,18 @@ namespace UnityEngine
 		}
 	}
 
-	// Each fixed step: velocity grows by force / mass (times the step), is damped by drag, and moves the body
+	// Each fixed step: velocity grows by the force (times the step), is damped by drag, and moves the body
 	// and its transform. The body's position is its transform's.
 	public class Rigidbody : Component, IPhysicsBody
 	{
 		public Vector3 velocity;
 		public float drag;
-		public float mass = 1f;
 		Vector3 force;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void AddForce(Vector3 f) { force = force + f; }
 		void IPhysicsBody.Step(float dt)
 		{
-			velocity = (velocity + force / mass * dt) * (1f / (1f + drag * dt));
+			velocity = (velocity + force * dt) * (1f / (1f + drag * dt));
 			force = Vector3.zero;
 			position = position + velocity * dt;
 		}
@@ -45,7 +44,6 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float drag;
-		public float mass = 1f;
 		Vector2 force;
 		public Vector2 position
 		{
@@ -55,7 +53,7 @@ namespace UnityEngine
 		public void AddForce(Vector2 f) { force = force + f; }
 		void IPhysicsBody.Step(float dt)
 		{
-			velocity = (velocity + force / mass * dt) * (1f / (1f + drag * dt));
+			velocity = (velocity + force * dt) * (1f / (1f + drag * dt));
 			force = Vector2.zero;
 			position = position + velocity * dt;
 		}
@@ -70,23 +68,23 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material mat;
-		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-		// a mesh's bounds are set by the scene that holds it
-		public virtual Bounds bounds { get; set; }
+		public Material material { get { return mat ?? (mat = new Material()); } }
+		// no mesh is loaded: a mesh's bounds are empty
+		public virtual Bounds bounds { get { return new Bounds(); } }
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		// the sprite's size in units, scaled by the transform, around the object's position
+		// the sprite's size in units, scaled by the transform
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector2 size = sprite == null ? Vector2.zero : sprite.rect.size / sprite.pixelsPerUnit;
 				Vector3 s = transform.localScale;
-				return new Bounds(transform.position, new Vector3(size.x * s.x, size.y * s.y, 0f));
+				return new Bounds(new Vector3(size.x * s.x, size.y * s.y, 0f));
 			}
 		}
 	}
@@ -95,14 +93,13 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.localScale;
-				return new Bounds(transform.position + center, new Vector3(size.x * s.x, size.y * s.y, size.z * s.z));
+				return new Bounds(new Vector3(size.x * s.x, size.y * s.y, size.z * s.z));
 			}
 		}
 	}
@@ -132,19 +129,16 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
 		}
 	}
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 

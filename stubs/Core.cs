@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
 		static void Write(string line)
 		{
@@ -159,7 +158,6 @@ namespace UnityEngine
 			JsonElement v;
 			return Prefs.TryGetValue(key, out v) && IsNumber(v, false) ? v.GetInt32() : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			JsonElement v;
@@ -169,7 +167,6 @@ namespace UnityEngine
 		{
 			return v.ValueKind == JsonValueKind.Number && v.GetRawText().Contains(".") == withFraction;
 		}
-		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
 		{
 			JsonElement v;
@@ -193,10 +190,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	// Resources folders are copied beside the build as Resources/. The game's prefabs are engine assets that do
@@ -207,7 +202,6 @@ namespace UnityEngine
 		internal static void Reset() { loaded.Clear(); }
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type)
 		{
 			string key = type.Name + ":" + path;

@@ -55,8 +55,6 @@ namespace UnityEngine
 		public static void Build(Action build) { Deferred(build); }
 		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
 		public static void ReleaseButton(string buttonName) { pendingButtons.Add(buttonName); }
-		public static void Focus(bool focus) { SendToAll("OnApplicationFocus", focus); }
-		public static void Pause(bool pause) { SendToAll("OnApplicationPause", pause); }
 
 		public static void Run(float seconds)
 		{

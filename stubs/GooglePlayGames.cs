@@ -28,7 +28,6 @@ namespace GooglePlayGames
 		internal class LocalUser : ILocalUser
 		{
 			internal bool signedIn;
-			public bool authenticated { get { return signedIn; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				signedIn = !PlayGamesService.SignInFails;

@@ -6,14 +6,12 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IAchievement
 	{
 		string id { get; }
-		double percentCompleted { get; }
 		bool completed { get; }
 	}
 

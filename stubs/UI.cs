@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
 	// Persistent listeners are the ones a scene sets up; each can be switched off.
@@ -14,7 +13,6 @@ namespace UnityEngine.Events
 		internal readonly List<System.Delegate> persistent = new List<System.Delegate>();
 		internal readonly List<UnityEventCallState> states = new List<UnityEventCallState>();
 		internal readonly List<System.Delegate> runtime = new List<System.Delegate>();
-		protected void AddPersistent(System.Delegate call) { persistent.Add(call); states.Add(UnityEventCallState.RuntimeOnly); }
 		public int GetPersistentEventCount() { return persistent.Count; }
 		public void SetPersistentListenerState(int index, UnityEventCallState state) { states[index] = state; }
 		protected IEnumerable<System.Delegate> Calls()
@@ -26,17 +24,11 @@ namespace UnityEngine.Events
 
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
 		public void AddListener(UnityAction call) { runtime.Add(call); }
 		public void Invoke() { foreach (System.Delegate d in Calls()) ((UnityAction)d)(); }
 	}
 
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
-		public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-		public void Invoke(T0 arg0) { foreach (System.Delegate d in Calls()) ((UnityAction<T0>)d)(arg0); }
-	}
+	public class UnityEvent<T0> : UnityEventBase { }
 }
 
 namespace UnityEngine.EventSystems
@@ -129,7 +121,6 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public string text = string.Empty;
 		public bool isFocused { get; private set; }
 		public void ActivateInputField() { isFocused = true; }
 		public void DeactivateInputField() { isFocused = false; }
