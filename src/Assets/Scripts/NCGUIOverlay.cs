@@ -6,12 +6,11 @@ public class NCGUIOverlay : MonoBehaviour {
 		NCGUI.CloseOverlay (gameObject);
 	}
 
-	// leaves the extras menu; its banners don't stop downloading by themselves
+	// before the extras menu is left: its banners don't stop downloading by themselves
 	public void AndroidExitExtras () {
 		DownloadStopper stopper = GetComponent<DownloadStopper> ();
 		if (stopper) {
 			stopper.StopDownloads ();
 		}
-		TryPopOverlay ();
 	}
 }
