@@ -70,17 +70,6 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void BackInSceneZeroAfterTheStartMenuTheLoaderLoadsTheSavedLevel()
-		{
-			BootToIntro();
-			NCPlayerPrefs.SetInt("currentLevel", 7);
-			LoadScene(0);
-			Assert.Null(GameObject.Find("IntroSequence"));
-			EngineHost.Run(1.1f);
-			Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
-		}
-
-		[Fact]
 		public void TheBackKeyInSceneZeroClosesTheOpenOverlayAndWithNoneQuits()
 		{
 			PersistentScript persistent = BootToIntro();

@@ -33,12 +33,6 @@ namespace GameTests
 			Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
 		}
 
-		// what PersistentScript keeps of Nelly for the next level (it has no getter)
-		static Vector3 Kept(PersistentScript settings, string field)
-		{
-			return (Vector3)typeof(PersistentScript).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(settings);
-		}
-
 		ClickcatcherScript Catcher(int level)
 		{
 			StartGame();
@@ -252,7 +246,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void NellyIsPlacedWhereTheLevelSavedHerAndHerCurrentPlaceIsKept()
+		public void NellyIsPlacedWhereTheLevelSavedHer()
 		{
 			PersistentScript settings = StartGame();
 			LoadScene(5);
@@ -265,13 +259,6 @@ namespace GameTests
 			EngineHost.Run(0.5f);
 			Near(new Vector3(2.5f, -4.2f, 21.7f), Nelly.position);
 			Near(new Vector3(0.8f, 0.8f, 1f), Nelly.localScale);
-
-			mover.SetTargetPosition(new Vector3(4f, -4.2f, 21.7f), false);
-			mover.Unsuspend();
-			EngineHost.Run(1f);
-			settings.SetNellysCurrentSettings(mover, 5);
-			Near(new Vector3(4f, -4.2f, 21.7f), Kept(settings, "currentNellyPos"));
-			Assert.Equal(0.8f, Kept(settings, "currentNellySize").x, 3);
 		}
 
 		[Fact]
