@@ -10,7 +10,10 @@ public class FileLoader : MonoBehaviour {
 			Load ();
 		}
 		string text;
-		return lines.TryGetValue (no, out text) ? text : string.Empty;
+		if (lines.TryGetValue (no, out text)) {
+			return text;
+		}
+		return string.Empty;
 	}
 
 	public void ReloadItAll () {

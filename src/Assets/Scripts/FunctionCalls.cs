@@ -9,7 +9,10 @@ public class FunctionCalls : MonoBehaviour {
 
 	public BackgroundClassInteractive FindBackgroundClassInteractive () {
 		GameObject background = FindBackgroundObject ();
-		return background ? background.GetComponent<BackgroundClassInteractive> () : null;
+		if (background) {
+			return background.GetComponent<BackgroundClassInteractive> ();
+		}
+		return null;
 	}
 
 	public GameObject FindProtagonist () {

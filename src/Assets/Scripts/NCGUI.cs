@@ -39,8 +39,13 @@ public class NCGUI : MonoBehaviour {
 	// puts the first queued line on screen, or clears the text when none is left
 	void ShowSubtitle () {
 		subtitleShown = subtitles.Count > 0;
-		subtitleTime = subtitleShown ? subtitles.Peek ().Value : 0f;
-		subtitleText.text = subtitleShown ? subtitles.Peek ().Key : string.Empty;
+		if (subtitleShown) {
+			subtitleTime = subtitles.Peek ().Value;
+			subtitleText.text = subtitles.Peek ().Key;
+		} else {
+			subtitleTime = 0f;
+			subtitleText.text = string.Empty;
+		}
 	}
 
 	public static bool SystemActive () {
@@ -48,11 +53,17 @@ public class NCGUI : MonoBehaviour {
 	}
 
 	public static GameObject GetGUIObject () {
-		return me ? me.gameObject : null;
+		if (me) {
+			return me.gameObject;
+		}
+		return null;
 	}
 
 	public static GameObject GetSubtitleObject () {
-		return me ? me.subtitleText.gameObject : null;
+		if (me) {
+			return me.subtitleText.gameObject;
+		}
+		return null;
 	}
 
 	public static void LoadAndShowOverlayFromResources (string name, Transform parent) {
