@@ -186,8 +186,9 @@ namespace GameTests
 			BackgroundClassInteractive background = null;
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => {
 				background = GameObject.Find("Background").GetComponent<BackgroundClassInteractive>();
-				background.vignette = GameObject.Find("Main Camera").AddComponent<Behaviour>();
-				background.bloom = GameObject.Find("Main Camera").AddComponent<Behaviour>();
+				GameObject camera = GameObject.Find("Main Camera");
+				background.vignette = camera.AddComponent<Behaviour>();
+				background.bloom = camera.AddComponent<Behaviour>();
 			};
 			LoadScene(3);
 			Assert.False(background.vignette.enabled || background.bloom.enabled);

@@ -80,8 +80,9 @@ public class MoveObject : AnimationStep {
 		if (moving) {
 			elapsed += Time.deltaTime;
 			if (elapsed < moveTime) {
-				transform.position = Vector3.Lerp (fromPosition, targetPosition, elapsed / moveTime);
-				transform.localScale = Vector3.Lerp (fromSize, targetSize, elapsed / moveTime);
+				float t = elapsed / moveTime;
+				transform.position = Vector3.Lerp (fromPosition, targetPosition, t);
+				transform.localScale = Vector3.Lerp (fromSize, targetSize, t);
 			} else {
 				transform.position = targetPosition;
 				transform.localScale = targetSize;
