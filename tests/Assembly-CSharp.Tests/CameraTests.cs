@@ -42,6 +42,17 @@ namespace GameTests
 			Assert.Equal(19.74f, script.rightMostPoint, 1);
 			Assert.InRange(rig.transform.position.x, 19.5f, 19.9f);
 			Assert.InRange(rig.transform.position.y, script.lowestPoint, script.highestPoint + 0.1f);
+
+			// a sprite background of the same size sets the same limits
+			RBScript spriteRig = null;
+			EngineHost.Build(() => {
+				GameObject.Find("Background").AddComponent<SpriteRenderer>().sprite = Sprite.Create(null, new Rect(0f, 0f, 6000f, 2000f), Vector2.zero);
+				spriteRig = new GameObject("SpriteRig").AddComponent<RBScript>();
+				spriteRig.gameObject.AddComponent<Rigidbody2D>();
+			});
+			EngineHost.Frame(1f / 60f);
+			Assert.Equal(script.rightMostPoint, spriteRig.rightMostPoint, 3);
+			Assert.Equal(script.highestPoint, spriteRig.highestPoint, 3);
 		}
 
 		[Fact]

@@ -43,6 +43,7 @@ namespace GameTests
 			Assert.True(ps.IsInInventory("Rope"));
 			Assert.Equal(new List<string> { "Rope", "Map" }, ps.GetInventoryAsList());
 			Assert.Equal("Map", ps.GetActiveInventory());
+			Assert.Equal("Map", ps.GetActiveInventory()); // asked again, it answers the same
 			Assert.Equal(new List<int> { 3, 5 }, ps.GetDisabledForDialogueName("Harbour"));
 			Assert.Equal(new List<int> { 4 }, ps.GetAlwaysEnabledForDialogueName("Harbour"));
 			Assert.Equal(new List<int> { 4 }, ps.GetEnabledForDialogueName("Harbour"));
@@ -109,15 +110,18 @@ namespace GameTests
 		public void RemovingFromTheInventoryDropsTheItemAndUnsetsItWhenActive()
 		{
 			Start();
+			ps.AddToInventory("Ropeladder");
 			ps.AddToInventory("Rope");
 			ps.AddToInventory("Map");
 			ps.SetActiveInventory("Map");
 			ps.RemoveFromInventory("Knife");
 			ps.RemoveFromInventory("Map");
-			Assert.Equal(new List<string> { "Rope" }, ps.GetInventoryAsList());
+			Assert.Equal(new List<string> { "Ropeladder", "Rope" }, ps.GetInventoryAsList());
 			Assert.Equal(string.Empty, ps.GetActiveInventory());
 			ps.RemoveFromInventory("Rope");
 			Assert.False(ps.IsInInventory("Rope"));
+			Assert.Equal(new List<string> { "Ropeladder" }, ps.GetInventoryAsList());
+			ps.RemoveFromInventory("Ropeladder");
 			Assert.Null(ps.GetInventoryAsList());
 		}
 

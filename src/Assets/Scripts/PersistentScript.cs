@@ -1471,7 +1471,7 @@ bool android = true;
         }
         foreach(string toCheck in currentInventory)
         {
-            if(toCheck.IndexOf(itemName, StringComparison.OrdinalIgnoreCase) < 0)
+            if(!toCheck.Equals(itemName, StringComparison.OrdinalIgnoreCase))
             {
                 toSet.Add(toCheck);
             }
@@ -1527,7 +1527,7 @@ bool android = true;
     {
 		string allInventory = NCPlayerPrefs.GetString ("InInventory", string.Empty);
 
-		if (!string.IsNullOrEmpty (allInventory) && allInventory.Contains (toCheck))
+		if (!string.IsNullOrEmpty (allInventory) && GetInventoryAsList ().Contains (toCheck))
         {
             return true;
         }
@@ -1606,7 +1606,8 @@ bool android = true;
 	        {
 	           return activeInventory;
 	        }
-	        return NCPlayerPrefs.GetString ("ActiveInventory", string.Empty);
+	        activeInventory = NCPlayerPrefs.GetString ("ActiveInventory", string.Empty);
+	        return activeInventory;
         }
     }
 

@@ -97,8 +97,8 @@ public class RBScript : MonoBehaviour {
                 if (sr) {
                     var bounds = sr.bounds.size;
 
-                    backgroundWidth = bounds.x;
-                    backgroundHeight = bounds.y;
+                    backgroundWidth = bounds.y;
+                    backgroundHeight = bounds.x;
                 } else {
                     use3DStuff = false;
                 }
