@@ -37,6 +37,10 @@ public class FadeInAndOutObject : MonoBehaviour {
                 {
                     cg.alpha = 1f - ((timer - TimeToFadeIn - TimeToStay) / TimeToDisappear);
                 }
+                else
+                {
+                    cg.alpha = 0f;
+                }
             }
         }
     }

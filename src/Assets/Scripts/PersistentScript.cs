@@ -704,6 +704,7 @@ public class PersistentScript : MonoBehaviour {
             {
                 theSystemLanguage = "EN";
             }
+            PlayerPrefs.DeleteKey("systemLanguage");
             FileLoader ThisFileLoader = gameObject.GetComponent<FileLoader> ();
             ThisFileLoader.ReloadItAll();
         }
@@ -769,6 +770,11 @@ public class PersistentScript : MonoBehaviour {
             {
                 theAudioLanguage = "IT";
             }
+            else
+            {
+                theAudioLanguage = "EN";
+            }
+            PlayerPrefs.DeleteKey("audioLanguage");
             EffectsPlayer effectsObject = gameObject.GetComponent<EffectsPlayer> ();
             effectsObject.language = theAudioLanguage;
         }
@@ -1433,6 +1439,10 @@ bool android = true;
         if(dialogueName == null)
         {
             return;
+        }
+        else
+        {
+            dialogueName = dialogueName.Trim();
         }
         List<int> currentEnabled = GetEnabledForDialogueName(dialogueName);
         if(currentEnabled.Contains(optionToTurnOn))

@@ -210,7 +210,7 @@ public class PromoBanner : MonoBehaviour {
 					int cardAtIndex = -1;
 					if (toDisplay.Count > 1) {
 
-						cardAtIndex = UnityEngine.Random.Range (0, toDisplay.Count - 1);
+						cardAtIndex = UnityEngine.Random.Range (0, toDisplay.Count);
 						displayNow = toDisplay [cardAtIndex];
 					} else if(toDisplay.Count == 1){
 						displayNow = toDisplay [0];

@@ -329,6 +329,7 @@ public class PreloaderScript : MonoBehaviour
 		while ( imageDownload != null && (imageDownload.isDone == false && currentDuration < 4.7f)) 
 		{
 			yield return null;
+			currentDuration = Time.time - startTime;
 		}
 
 		if (imageDownload != null) 
