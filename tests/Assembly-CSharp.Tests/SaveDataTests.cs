@@ -88,6 +88,11 @@ namespace GameTests
 			AssertGameState();
 			ps.ResetNellysPositionInLevel(5);
 			Assert.False(ps.NellysPositionInLevelDoesExist(5));
+
+			NewStart();
+			Start();
+			ps.RemoveFromInventory("Map");
+			Assert.Equal(string.Empty, ps.GetActiveInventory());
 		}
 
 		[Fact]

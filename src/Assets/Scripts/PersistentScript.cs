@@ -1487,7 +1487,7 @@ bool android = true;
             }
         }
         SetListAsInventory(toSet);
-        if(activeInventory.Equals(itemName))
+        if(GetActiveInventory().Equals(itemName))
         {
         	SetActiveInventory (string.Empty);
         	}
