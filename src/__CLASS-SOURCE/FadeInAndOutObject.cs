@@ -42,6 +42,10 @@ public class FadeInAndOutObject : MonoBehaviour {
                     cg.alpha = 0f;
                 }
             }
+            else
+            {
+                cg.alpha = 1f;
+            }
         }
     }
 }
