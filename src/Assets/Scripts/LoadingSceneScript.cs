@@ -137,35 +137,35 @@ public class LoadingSceneScript : MonoBehaviour
 		if (preferences != null) {
 
 			int rawsetting = PlayerPrefs.GetInt( "VolumeMusic", 10 );
-			float forsetting = (float) rawsetting;
+			float forsetting = rawsetting;
 
 			forsetting /= 10f;
 
 			preferences.SetMusicVolTo( forsetting );
 
 			rawsetting = PlayerPrefs.GetInt( "VolumeSound", 10 );
-			forsetting = (float) rawsetting;
+			forsetting = rawsetting;
 
 			forsetting /= 10f;
 
 			preferences.SetSoundVolTo( forsetting );
 
-			bool hexLorsavex = false;
+			bool showHexEntry = false;
 
 			if ( notSeenStart && !justFinishedGame && !seenHex )
 			{
-				hexLorsavex = true;
+				showHexEntry = true;
 			}
 
-			if ( hexLorsavex && !seenHex )
+			if ( showHexEntry && !seenHex )
 			{
 				seenHex = true;
-				hexLorsavex = false;
+				showHexEntry = false;
 				SceneManager.LoadScene("HexEntry");
 				return;
 			}
 
-			int loopQuality = QualitySettings.GetQualityLevel();
+			int currentQuality = QualitySettings.GetQualityLevel();
 			int theQuality = preferences.GetQualityLevel();
 
 			if ( theQuality > 2)
@@ -187,7 +187,7 @@ public class LoadingSceneScript : MonoBehaviour
 
 			// only change if it's different than the current quality setting
 
-			if ( loopQuality != theQuality)
+			if ( currentQuality != theQuality)
 			{
 				QualitySettings.SetQualityLevel(theQuality, true);
 			}
@@ -372,54 +372,54 @@ public class LoadingSceneScript : MonoBehaviour
 					}
 					else
 					{
-						GameObject un = GameObject.Find("FilePanelOverlay");
-						if ( un )
+						GameObject overlayObject = GameObject.Find("FilePanelOverlay");
+						if ( overlayObject )
 						{
-							NCGUIDialogWindow od = un.GetComponent<NCGUIDialogWindow>();
-							if ( od )
+							NCGUIDialogWindow overlay = overlayObject.GetComponent<NCGUIDialogWindow>();
+							if ( overlay )
 							{
-								od.FreeImageMemory();
+								overlay.FreeImageMemory();
 							}
 						}
 						
-						if ( !un )
+						if ( !overlayObject )
 						{
-							un = GameObject.Find("ExtrasMenuOverlay");
-							if ( un )
+							overlayObject = GameObject.Find("ExtrasMenuOverlay");
+							if ( overlayObject )
 							{
-								NCGUIOverlay od = un.GetComponent<NCGUIOverlay>();
-								if ( od )
+								NCGUIOverlay overlay = overlayObject.GetComponent<NCGUIOverlay>();
+								if ( overlay )
 								{
-									od.AndroidExitExtras();
+									overlay.AndroidExitExtras();
 								}
 							}
 						}
 
-						if ( !un )
+						if ( !overlayObject )
 						{
-							un = GameObject.Find("RoguesGalleryOverlay");
+							overlayObject = GameObject.Find("RoguesGalleryOverlay");
 						}
 
-						if ( !un )
+						if ( !overlayObject )
 						{
-							un = GameObject.Find("SettingsMenuOverlay");
+							overlayObject = GameObject.Find("SettingsMenuOverlay");
 						}
 
-						if ( !un )
+						if ( !overlayObject )
 						{
-							un = GameObject.Find("CreditsOverlay");
+							overlayObject = GameObject.Find("CreditsOverlay");
 						}
 
-						if ( un )
+						if ( overlayObject )
 						{
-							NCGUIOverlay od = un.GetComponent<NCGUIOverlay>();
-							if ( od )
+							NCGUIOverlay overlay = overlayObject.GetComponent<NCGUIOverlay>();
+							if ( overlay )
 							{
-								od.TryPopOverlay();
+								overlay.TryPopOverlay();
 							}
 						}
 
-						if ( !un )
+						if ( !overlayObject )
 						{
 							SequenceFunctions.QuitApp();
 						}
