@@ -75,32 +75,32 @@ public class RBScript : MonoBehaviour {
             var renderer = bg.GetComponent<Renderer>();
 
             if (renderer) {
-                use2DSpriteStats = true;
+                use3DStuff = true;
 
                 float size = transform.localScale.x;
 
                 if (size < 0.9f || size > 1.1f) {
                     var backgroundScale = bg.transform.localScale;
 
-                    backgroundWidth = backgroundScale.z * 10;
-                    backgroundHeight = backgroundScale.x * 10;
+                    backgroundHeight = backgroundScale.z * 10;
+                    backgroundWidth = backgroundScale.x * 10;
                 } else {
-                    use2DSpriteStats = false;
+                    use3DStuff = false;
                 }
             }
 
-            if (!use2DSpriteStats) {
-                use3DStuff = true;
+            if (!use3DStuff) {
+                use2DSpriteStats = true;
 
                 var sr = bg.GetComponent<SpriteRenderer>();
 
                 if (sr) {
                     var bounds = sr.bounds.size;
 
-                    backgroundWidth = bounds.y;
-                    backgroundHeight = bounds.x;
+                    backgroundHeight = bounds.y;
+                    backgroundWidth = bounds.x;
                 } else {
-                    use3DStuff = false;
+                    use2DSpriteStats = false;
                 }
             }
 
@@ -114,8 +114,8 @@ public class RBScript : MonoBehaviour {
                 if (col) {
                     var bounds = col.bounds.size;
 
-                    backgroundWidth = bounds.y;
-                    backgroundHeight = bounds.x;
+                    backgroundHeight = bounds.y;
+                    backgroundWidth = bounds.x;
                 }
             }
 
@@ -124,8 +124,8 @@ public class RBScript : MonoBehaviour {
             
             var bgPosition = bg.transform.position;
 
-            float backgroundWidthHalf = backgroundHeight / 2f;
-            float backgroundHeightHalf = backgroundWidth / 2f;
+            float backgroundWidthHalf = backgroundWidth / 2f;
+            float backgroundHeightHalf = backgroundHeight / 2f;
             
             leftBorder = bgPosition.x - backgroundWidthHalf;
             rightBorder = bgPosition.x + backgroundWidthHalf;
@@ -337,11 +337,9 @@ public class RBScript : MonoBehaviour {
                     }
                 }
 
-                float x_ = maximumSpeed.x;
-                xToFollow = Mathf.Clamp(xToFollow, -x_, x_);
+                xToFollow = Mathf.Clamp(xToFollow, -maximumSpeed.x, maximumSpeed.x);
 
-                float y_ = maximumSpeed.y;
-                yToFollow = Mathf.Clamp(yToFollow, -y_, y_);
+                yToFollow = Mathf.Clamp(yToFollow, -maximumSpeed.y, maximumSpeed.y);
 
                 if (Math.Abs(leftMostPoint) > 0.01f) {
                     //
@@ -375,9 +373,9 @@ public class RBScript : MonoBehaviour {
                         }
                     }
 
-                    curVelX = Math.Abs(yToFollow);
+                    float curVelY = Math.Abs(yToFollow);
 
-                    if (curVelX > 0.01f) {
+                    if (curVelY > 0.01f) {
                         if (nellyCurPos.y > highestPoint) {
                             //
                             // Top def try and push the player down
@@ -391,9 +389,9 @@ public class RBScript : MonoBehaviour {
                             potYMove = lowestPoint - curRBPos.y;
                         }
 
-                        float mX = Math.Abs(potYMove);
+                        float mY = Math.Abs(potYMove);
                         
-                        if (mX > 0.01f && mX < curVelX) {
+                        if (mY > 0.01f && mY < curVelY) {
                             yToFollow = potYMove;
                         }
                     }
