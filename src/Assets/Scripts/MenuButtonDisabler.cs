@@ -17,15 +17,15 @@ public class MenuButtonDisabler : MonoBehaviour
         {
             bool anyProblems = BackgroundEventsClass.AnythingIsBlocked();
 
-            bool alreadyDisabled2 = false;
+            bool isInteractable = false;
 
-            if (theB.IsInteractable()) alreadyDisabled2 = true;
+            if (theB.IsInteractable()) isInteractable = true;
 
-            if (alreadyDisabled2 && anyProblems)
+            if (isInteractable && anyProblems)
             {
                 theB.interactable = false;
             }
-            else if (!alreadyDisabled2 && !anyProblems)
+            else if (!isInteractable && !anyProblems)
             {
                 theB.interactable = true;
             }
