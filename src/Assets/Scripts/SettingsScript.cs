@@ -625,7 +625,7 @@ public class SettingsScript : MonoBehaviour {
       }      
     }
     
-    bool isVRAttached = false;
+    bool isPickerOverrideActive = false;
     bool isCTC = false;
     GameObject g = GameObject.Find("PersistentSettings");
     if(g) {
@@ -639,7 +639,7 @@ public class SettingsScript : MonoBehaviour {
         }
       }
       if((PersistentScript.PickerOverridePlatformIsActive)&&(PersistentScript.EnablePickerOverride)) {
-        isVRAttached = true;
+        isPickerOverrideActive = true;
       }
     }    
     GameObject gt = GameObject.Find("ToggleClick");
@@ -760,12 +760,12 @@ public class SettingsScript : MonoBehaviour {
       if(gmusic) {
         gmusic.GetComponent<Text>().text = ""+(vMusic+1); 
       }
-	    float vThirds = vMusic+1; vThirds/=10;
+	    float volumeFraction = vMusic+1; volumeFraction/=10;
       GameObject g = GameObject.Find("PersistentSettings");
       if(g) {
         PersistentScript ps = g.GetComponent<PersistentScript>();
         if(ps) {
-		      ps.SetMusicVolTo(vThirds);
+		      ps.SetMusicVolTo(volumeFraction);
         }
       }
     }      
@@ -780,12 +780,12 @@ public class SettingsScript : MonoBehaviour {
       if(gmusic) {
         gmusic.GetComponent<Text>().text = ""+(vMusic-1); 
       }
-	    float vThirds = vMusic-1; vThirds/=10;
+	    float volumeFraction = vMusic-1; volumeFraction/=10;
       GameObject g = GameObject.Find("PersistentSettings");
       if(g) {
         PersistentScript ps = g.GetComponent<PersistentScript>();
         if(ps) {
-		      ps.SetMusicVolTo(vThirds);
+		      ps.SetMusicVolTo(volumeFraction);
         }
       }
     }      
@@ -800,12 +800,12 @@ public class SettingsScript : MonoBehaviour {
       if(gsound) {
         gsound.GetComponent<Text>().text = ""+(vSound+1); 
       }
-	    float vThirds = vSound+1; vThirds/=10;
+	    float volumeFraction = vSound+1; volumeFraction/=10;
       GameObject g = GameObject.Find("PersistentSettings");
       if(g) {
         PersistentScript ps = g.GetComponent<PersistentScript>();
         if(ps) {
-		      ps.SetSoundVolTo(vThirds);
+		      ps.SetSoundVolTo(volumeFraction);
         }
       }
     }      
@@ -820,12 +820,12 @@ public class SettingsScript : MonoBehaviour {
       if(gsound) {
         gsound.GetComponent<Text>().text = ""+(vSound-1); 
       }
-	    float vThirds = vSound-1; vThirds/=10;
+	    float volumeFraction = vSound-1; volumeFraction/=10;
       GameObject g = GameObject.Find("PersistentSettings");
       if(g) {
         PersistentScript ps = g.GetComponent<PersistentScript>();
         if(ps) {
-		      ps.SetSoundVolTo(vThirds);
+		      ps.SetSoundVolTo(volumeFraction);
         }
       }
     }      
