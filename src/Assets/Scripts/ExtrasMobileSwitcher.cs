@@ -31,10 +31,10 @@ public class ExtrasMobileSwitcher : MonoBehaviour {
                     gcl.SetActive(false);
                 }
 
-                GameObject bap = GameObject.Find("GameCircleLogo");
-                if (bap)
+                GameObject gameCircleLogo = GameObject.Find("GameCircleLogo");
+                if (gameCircleLogo)
                 {
-                    bap.SetActive(false);
+                    gameCircleLogo.SetActive(false);
                 }
             }
             else
@@ -42,10 +42,10 @@ public class ExtrasMobileSwitcher : MonoBehaviour {
 
                 if (!GameCenterController.IsGameCenterActive())
                 {
-                    GameObject bap = GameObject.Find("GameCircleLogo");
-                    if (bap)
+                    GameObject gameCircleLogo = GameObject.Find("GameCircleLogo");
+                    if (gameCircleLogo)
                     {
-                        bap.SetActive(false);
+                        gameCircleLogo.SetActive(false);
                     }
                 }
 
@@ -55,10 +55,10 @@ public class ExtrasMobileSwitcher : MonoBehaviour {
                     gcl.SetActive(false);
                 }
 
-                GameObject gpv = GameObject.Find("GooglePlayGamesLogo");
-                if (gpv)
+                GameObject googlePlayGamesLogo = GameObject.Find("GooglePlayGamesLogo");
+                if (googlePlayGamesLogo)
                 {
-                    gpv.SetActive(false);
+                    googlePlayGamesLogo.SetActive(false);
                 }
             }
         }
@@ -119,27 +119,25 @@ public class ExtrasMobileSwitcher : MonoBehaviour {
     {
         if (DoJump != 0)
         {
-            int theJump = DoJump;
-
             int ToLevel = 0;
 
-            if (theJump == 1)
+            if (DoJump == 1)
             {
                 ToLevel = 2;
             }
-            else if (theJump == 2)
+            else if (DoJump == 2)
             {
                 ToLevel = 6;
             }
-            else if (theJump == 3)
+            else if (DoJump == 3)
             {
                 ToLevel = 24;
             }
-            else if (theJump == 4)
+            else if (DoJump == 4)
             {
                 ToLevel = 30;
             }
-            else if (theJump == 5)
+            else if (DoJump == 5)
             {
                 ToLevel = 33;
             }
