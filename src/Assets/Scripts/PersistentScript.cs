@@ -410,14 +410,14 @@ public class PersistentScript : MonoBehaviour {
             hasFallbackValues = false;
         }
 
-        float diag = 0.0f;
+        float shortSide = 0.0f;
         if (ScreenH < ScreenW)
         {
-            diag = ScreenH / dens;
+            shortSide = ScreenH / dens;
         }
         else
         {
-            diag = ScreenW / dens;
+            shortSide = ScreenW / dens;
         }
 
         double vertArea = ScreenH / dens * ScreenH / dens;
@@ -435,7 +435,7 @@ public class PersistentScript : MonoBehaviour {
             Tablet = true;
 
         }
-        else if (diag > 4f)
+        else if (shortSide > 4f)
         {
             Tablet = true;
         }
@@ -512,14 +512,14 @@ public class PersistentScript : MonoBehaviour {
             hasFallbackValues = false;
         }
 
-        float diag = 0.0f;
+        float shortSide = 0.0f;
         if (ScreenH < ScreenW)
         {
-            diag = ScreenH / dens;
+            shortSide = ScreenH / dens;
         }
         else
         {
-            diag = ScreenW / dens;
+            shortSide = ScreenW / dens;
         }
 
         double vertArea = ScreenH / dens * ScreenH / dens;
@@ -537,7 +537,7 @@ public class PersistentScript : MonoBehaviour {
             Tablet = true;
 
         }
-        else if (diag > 4f)
+        else if (shortSide > 4f)
         {
             Tablet = true;
         }
