@@ -1216,11 +1216,10 @@ bool android = true;
         float nellyZPosTemp = NCPlayerPrefs.GetFloat(level + " nellyZPos", 0);
 
         float nellysSize = NCPlayerPrefs.GetFloat(level + " nellysSize", 0);
-        float thatSize = 1;
 
         Vector3 cp = new Vector3(nellyXPosTemp, nellyYPosTemp, nellyZPosTemp);
         nmo.SetTargetPosition(cp, true);
-        nmo.SetTargetSize(new Vector3(nellysSize, nellysSize, thatSize), true);
+        nmo.SetTargetSize(new Vector3(nellysSize, nellysSize, 1f), true);
         nmo.Unsuspend();
     }
     void OnApplicationFocus(bool focusStatus)
